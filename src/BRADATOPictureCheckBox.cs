@@ -9,6 +9,7 @@ using System.Text;
 using NPOI.SS.UserModel;
 using NPOI.HSSF.UserModel;
 using NPOI.XSSF.UserModel;
+using BorderStyle = System.Windows.Forms.BorderStyle;
 
 namespace SelmeLia
 {
@@ -17,13 +18,13 @@ namespace SelmeLia
         /// <summary>
         /// Data must be parallel to the rows of both list boxes.
         /// </summary>
-        public List<Json> Data;
+        public List<Json> Data = new List<Json>();
         /// <summary>
         /// Both placeholder images are loaded relative to the working directory when the control is
         /// constructed.
         /// </summary>
-        private Image LostImage = Image.FromFile(@"SELMELIA\NoPicture.bmp");
-        private Image BrokeImage = Image.FromFile(@"SELMELIA\BadPicture.bmp");
+        private Image LostImage = Image.FromFile("SELMELIA/NoPicture.bmp");
+        private Image BrokeImage = Image.FromFile("SELMELIA/BadPicture.bmp");
 
         private IContainer components;
         private SplitContainer splitContainer1;
@@ -47,6 +48,11 @@ namespace SelmeLia
         private ToolStripStatusLabel toolStripStatusLabel4;
         private TextBox textBox1;
         
+        public BRADATOPictureCheckBox() : base()
+        {
+            InitializeComponent();
+        }
+
         public string UsingID { get; set; }
         public Color ErrorColor { get; set; }
         public Color WarningColor { get; set; }
@@ -410,7 +416,7 @@ namespace SelmeLia
                 }
             }
 
-            FileStream excel = new FileStream(@"C:\Users\admin\e-eye\eee.xls", FileMode.Create);
+            FileStream excel = new FileStream(save_path + "/eee.xls", FileMode.Create);
             workbook.Write(excel);
             excel.Close();
             workbook.Close();

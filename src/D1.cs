@@ -13,7 +13,7 @@ namespace SelmeLia
 {
     public class D1
     {
-        public static string JsonPath = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + Path.DirectorySeparatorChar + "data";
+        public static string JsonPath = Path.GetDirectoryName(new Uri(typeof(D1).Assembly.CodeBase).LocalPath) + Path.DirectorySeparatorChar + "data";
         public static D1 Load() //靜態方法=>設定解析圖片時ROI位置
         {
             if (File.Exists(JsonPath + Path.DirectorySeparatorChar + "D1.json"))
@@ -36,6 +36,8 @@ namespace SelmeLia
 
             public Code39()
             {
+                if (Decode.Count > 0) return;
+
                 Decode.Add("0100", new Dictionary<string, string>{{ "10001", "1"}, { "01001", "2" }, { "11000", "3" }, { "00101", "4" }, { "10100", "5" }, { "01100", "6" }, { "00011", "7" }, { "10010", "8" }, { "01010", "9" }, { "00110", "0" } });
                 Decode.Add("0010", new Dictionary<string, string>{{ "10001", "A"}, { "01001", "B" }, { "11000", "C" }, { "00101", "D" }, { "10100", "E" }, { "01100", "F" }, { "00011", "G" }, { "10010", "H" }, { "01010", "I" }, { "00110", "J" } });
                 Decode.Add("0001", new Dictionary<string, string>{{ "10001", "K"}, { "01001", "L" }, { "11000", "M" }, { "00101", "N" }, { "10100", "O" }, { "01100", "P" }, { "00011", "Q" }, { "10010", "R" }, { "01010", "S" }, { "00110", "T" } });
