@@ -6,7 +6,7 @@ namespace SelmeLia
     {
         internal static bool Authentication_1(string ID_in, string password_in)
         {
-            MySqlConnection SQLConnection = new MySqlConnection("server=203.0.113.10;user=root;database=eye;port=3306;password=YOUR_DB_PASSWORD;");
+            MySqlConnection SQLConnection = new MySqlConnection("server=" + System.Configuration.ConfigurationManager.AppSettings["MySqlServer"] + ";user=root;database=eye;port=3306;password=YOUR_DB_PASSWORD;");
             SQLConnection.Open();
 
             string selectPasswordQuery = "SELECT password FROM account WHERE username = @username";

@@ -226,7 +226,7 @@ namespace SelmeLia
                 #region 條碼掃描
                 SqlConnectionStringBuilder connStrBuilder = new SqlConnectionStringBuilder()
                 {
-                    DataSource = "192.168.6.233",
+                    DataSource = System.Configuration.ConfigurationManager.AppSettings["SqlServer"],
                     InitialCatalog = "dalnerex",
                     UserID = "sa",
                     Password = "<db-password>"
