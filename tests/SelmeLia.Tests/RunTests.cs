@@ -1,0 +1,89 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace SelmeLia.Tests
+{
+    /// <summary>Needs MariaDB with the schemas of db/ and the SQL Server stand-in (the README's test command starts both).</summary>
+    public class RunTests
+    {
+        [Fact]
+        public void LoginChecksThePasswordInMariaDb()
+        {
+            Helpers.MariaDb("eye", "REPLACE INTO account (username, password) VALUES (@p0, @p1)", "tester", "pw");
+
+            Assert.True(Authentication.Authentication_1("tester", "pw"));
+        }
+
+        [Fact]
+        public void BarcodeRunLooksEachTicketUpThroughTheSqlServer()
+        {
+            Helpers.MariaDb("dalnerex", "REPLACE INTO ETC二次寄存主檔 (tkt_no, 寄存狀態) VALUES (@p0, @p1)", "T00000001", "已寄存");
+            Helpers.MariaDb("dalnerex", "DELETE FROM ETC二次寄存主檔 WHERE tkt_no = @p0", "T00000002");
+            string folder = Helpers.NewFolder();
+            BRADATOBackgroundWorker3 worker = new BRADATOBackgroundWorker3();
+            foreach (string ticket in new[] { "T00000001", "T00000002" })
+            {
+                worker.Images[ticket] = Path.Combine(folder, "01_" + ticket + ".jpg");
+                Helpers.SaveJpeg(worker.Images[ticket], null, CheckTests.Code39(ticket));
+            }
+
+            List<Json> records = Helpers.Run(worker, 0, out RunWorkerCompletedEventArgs done).OfType<Json>().ToList();
+
+            Assert.Equal(2, done.Result);
+            Assert.Equal("T00000001，T00000001，已寄存", records[0].message2);
+            Assert.Equal("T00000002", records[1].message2);
+            Assert.True(records.All(r => r.success && !r.tickoff && r.roi.w == 600));
+        }
+
+        [Fact]
+        public void PlateRunComparesEachRowWithItsImageAndReportsImagesWithoutRows()
+        {
+            string folder = Helpers.NewFolder();
+            BRADATOBackgroundWorker3 worker = new BRADATOBackgroundWorker3 { SelectedKey = "一月" };
+            worker.Data["一月"] = new List<Dictionary<string, string>>
+            {
+                new Dictionary<string, string> { { "帳單編號", "B1" }, { "車牌號碼", "ABC-1234" } },
+                new Dictionary<string, string> { { "帳單編號", "B2" }, { "車牌號碼", "XYZ-9876" } },
+                new Dictionary<string, string> { { "帳單編號", "B3" }, { "車牌號碼", "DEF-1111" } },
+            };
+            foreach (string[] image in new[] { new[] { "B1", "ABC-1234" }, new[] { "B2", "KLM-5555" }, new[] { "B4", "QRS-2222" } })
+            {
+                worker.Images[image[0]] = Path.Combine(folder, "01_" + image[0] + ".jpg");
+                Helpers.SaveJpeg(worker.Images[image[0]], image[1]);
+            }
+
+            List<Json> records = Helpers.Run(worker, 0, out RunWorkerCompletedEventArgs done).OfType<Json>().ToList();
+
+            Assert.Equal(4, records.Count);
+            Assert.True(records[0].success && !records[0].tickoff);
+            Assert.Equal("ABC-1234", records[0].message1);
+            Assert.True(records[1].tickoff && records[1].failed && records[1].content);
+            Assert.Equal("車牌定位無結果", records[1].message2);
+            Assert.True(records[2].tickoff && !records[2].content);
+            Assert.Equal("找無檔案", records[2].filename);
+            Assert.True(records[3].lost2 && records[3].tickoff);
+            Assert.Equal("缺少比對資料", records[3].message2);
+            Assert.EndsWith("01_B4.jpg", records[3].filename);
+            Assert.Equal(new[] { "B4" }, worker.Images.Keys);
+            Assert.Contains("0. ABC-1234 fuzzy ABC1234 = ", File.ReadAllText("output.txt"));
+        }
+
+        [Fact]
+        public void MainFormHandsTheSheetToWorker3AndItsReportsToThePanel()
+        {
+            MainForm form = new MainForm("op1");
+            string sheet = Helpers.SaveSheet(Path.Combine(Helpers.NewFolder(), "bill.xlsx"), new[] { "B1", "ABC-1234" }, new[] { "B2", "XYZ-9876" });
+
+            Helpers.Run(form.bradatoBackgroundWorker1, sheet, out _);
+            Helpers.Run(form.bradatoBackgroundWorker3, 0, out _);
+
+            Assert.Equal(new[] { "一月", "二月" }, form.bradatoBackgroundWorker3.Data.Keys);
+            Assert.Equal("一月", form.bradatoBackgroundWorker3.SelectedKey);
+            Assert.Equal(new object[] { "0. 資料異常", "1. 資料異常" }, form.bradatoPictureCheckBox1.Item1.Cast<object>());
+            Assert.StartsWith("車牌辨識", form.bradatoPictureCheckBox1.ToolStripStatusLabel1);
+        }
+    }
+}
