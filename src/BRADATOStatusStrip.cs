@@ -12,6 +12,21 @@ namespace SelmeLia
             InitializeComponent();
         }
 
+        /// <summary>
+        /// 透明背景改以父控制項的底色繪製（Mono 將透明的 StatusStrip 畫成黑色）。
+        /// </summary>
+        protected override void OnPaintBackground(PaintEventArgs e)
+        {
+            if (BackColor == Color.Transparent && Parent != null)
+            {
+                e.Graphics.Clear(Parent.BackColor);
+            }
+            else
+            {
+                base.OnPaintBackground(e);
+            }
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && components != null)
@@ -27,7 +42,6 @@ namespace SelmeLia
             // 
             // BRADATOStatusStrip
             // 
-            this.BackColor = Color.Transparent;
             this.Dock = DockStyle.Bottom;
             this.LayoutStyle = ToolStripLayoutStyle.HorizontalStackWithOverflow;
             this.SizingGrip = false;

@@ -174,7 +174,6 @@ namespace SelmeLia
             // 
             // toolStrip1
             // 
-            toolStrip1.Font = new Font("標楷體", 12F, FontStyle.Regular, GraphicsUnit.Point, 136);
             toolStrip1.Items.AddRange(new ToolStripItem[] {
                 toolStripButton1,
                 toolStripButton2,
@@ -184,7 +183,6 @@ namespace SelmeLia
                 toolStripButton5});
             toolStrip1.Location = new Point(0, 0);
             toolStrip1.Name = "toolStrip1";
-            toolStrip1.Size = new Size(1014, 27);
             toolStrip1.TabIndex = 0;
             // 
             // toolStripButton1
@@ -260,7 +258,7 @@ namespace SelmeLia
             // 
             // MainForm
             // 
-            AutoScaleDimensions = new SizeF(9F, 19F);
+            AutoScaleDimensions = new SizeF(6F, 12F);
             AutoScaleMode = AutoScaleMode.Font;
             ClientSize = new Size(1014, 627);
             Controls.Add(bradatoPictureCheckBox1);
