@@ -28,6 +28,7 @@ namespace SelmeLia
         /// 下次「開始」的起始筆數：停止後由中斷處續行，處理完畢或更換資料、影像後從 0 開始。
         /// </summary>
         private int startIndex = 0;
+        private bool stopped = false;
 
         public MainForm(string id)
         {
@@ -69,12 +70,14 @@ namespace SelmeLia
                 {
                     bradatoPictureCheckBox1.Clear();
                 }
+                stopped = false;
                 bradatoBackgroundWorker3.RunWorkerAsync(startIndex);
             }
         }
 
         private void ToolStripButton4_Click(object sender, EventArgs e)
         {
+            stopped = true;
             bradatoBackgroundWorker3.CancelAsync();
         }
 
@@ -140,7 +143,7 @@ namespace SelmeLia
         {
             if (!Failed(e))
             {
-                startIndex = bradatoBackgroundWorker3.CancellationPending ? Convert.ToInt32(e.Result ?? startIndex) : 0;
+                startIndex = stopped ? Convert.ToInt32(e.Result ?? startIndex) : 0;
             }
             bradatoPictureCheckBox1.Listbox1_Focus();
         }
