@@ -16,15 +16,20 @@ namespace SelmeLia.Tests
 {
     static class Helpers
     {
-        /// <summary>Runs a worker as the program does, on a Windows Forms message loop; returns its reports.</summary>
         public static List<object> Run(BackgroundWorker worker, object argument, out RunWorkerCompletedEventArgs completed)
+        {
+            return Run(worker, () => worker.RunWorkerAsync(argument), out completed);
+        }
+
+        /// <summary>Starts a worker as the program does, on a Windows Forms message loop; returns its reports.</summary>
+        public static List<object> Run(BackgroundWorker worker, System.Action start, out RunWorkerCompletedEventArgs completed)
         {
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             List<object> reports = new List<object>();
             RunWorkerCompletedEventArgs result = null;
             worker.ProgressChanged += (s, e) => reports.Add(e.UserState);
             worker.RunWorkerCompleted += (s, e) => result = e;
-            worker.RunWorkerAsync(argument);
+            start();
             while (result == null)
             {
                 Application.DoEvents();

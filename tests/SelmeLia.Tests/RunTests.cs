@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 namespace SelmeLia.Tests
@@ -15,6 +16,13 @@ namespace SelmeLia.Tests
             Helpers.MariaDb("eye", "REPLACE INTO account (username, password) VALUES (@p0, @p1)", "tester", "pw");
 
             Assert.True(Authentication.Authentication_1("tester", "pw"));
+
+            // 帳號或密碼錯誤 shows a message box: a timer closes it
+            Timer close = new Timer { Interval = 300 };
+            close.Tick += (s, e) => Application.OpenForms.Cast<Form>().ToList().ForEach(f => f.Close());
+            close.Start();
+            Assert.False(Authentication.Authentication_1("tester", "wrong"));
+            close.Stop();
         }
 
         [Fact]
@@ -72,18 +80,29 @@ namespace SelmeLia.Tests
         }
 
         [Fact]
-        public void MainFormHandsTheSheetToWorker3AndItsReportsToThePanel()
+        public void MainFormHandsTheSheetToWorker3ItsReportsToThePanelAndResumesAfterStop()
         {
             MainForm form = new MainForm("op1");
-            string sheet = Helpers.SaveSheet(Path.Combine(Helpers.NewFolder(), "bill.xlsx"), new[] { "B1", "ABC-1234" }, new[] { "B2", "XYZ-9876" });
-
+            ToolStripItemCollection items = form.Controls.OfType<ToolStrip>().Single().Items;
+            string sheet = Helpers.SaveSheet(Path.Combine(Helpers.NewFolder(), "bill.xlsx"), new[] { "B1", "A-1" }, new[] { "B2", "B-2" }, new[] { "B3", "C-3" });
             Helpers.Run(form.bradatoBackgroundWorker1, sheet, out _);
-            Helpers.Run(form.bradatoBackgroundWorker3, 0, out _);
-
             Assert.Equal(new[] { "一月", "二月" }, form.bradatoBackgroundWorker3.Data.Keys);
             Assert.Equal("一月", form.bradatoBackgroundWorker3.SelectedKey);
-            Assert.Equal(new object[] { "0. 資料異常", "1. 資料異常" }, form.bradatoPictureCheckBox1.Item1.Cast<object>());
+
+            ProgressChangedEventHandler stop = (s, e) => items["toolStripButton4"].PerformClick();
+            form.bradatoBackgroundWorker3.ProgressChanged += stop;
+            Helpers.Run(form.bradatoBackgroundWorker3, () => items["toolStripButton3"].PerformClick(), out _);
+            Assert.Equal(new object[] { "0. 資料異常" }, form.bradatoPictureCheckBox1.Item1.Cast<object>());
             Assert.StartsWith("車牌辨識", form.bradatoPictureCheckBox1.ToolStripStatusLabel1);
+
+            Helpers.Run(form.bradatoBackgroundWorker3, () => items["toolStripButton3"].PerformClick(), out _);
+            Helpers.Run(form.bradatoBackgroundWorker3, () => items["toolStripButton3"].PerformClick(), out _);
+            Assert.Equal(new object[] { "0. 資料異常", "1. 資料異常", "2. 資料異常" }, form.bradatoPictureCheckBox1.Item1.Cast<object>());
+
+            form.bradatoBackgroundWorker3.ProgressChanged -= stop;
+            Helpers.Run(form.bradatoBackgroundWorker3, () => items["toolStripButton3"].PerformClick(), out _);
+            Helpers.Run(form.bradatoBackgroundWorker3, () => items["toolStripButton3"].PerformClick(), out _);
+            Assert.Equal(3, form.bradatoPictureCheckBox1.Item1.Count);
         }
     }
 }
