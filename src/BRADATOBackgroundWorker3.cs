@@ -296,7 +296,7 @@ namespace SelmeLia
                             adapter.Fill(table);
                             if (table.Rows.Count > 0 && !table.Rows[0].HasErrors)
                             {
-                                processed.message2 = processed.message1 + "，" + table.Rows[0][0]?.ToString() + "，" + table.Rows[0][11]?.ToString();
+                                processed.message1 = processed.message1 + "，" + table.Rows[0][0]?.ToString() + "，" + table.Rows[0][11]?.ToString();
                             }
 
                             elapsed += Elapsed(sw.ElapsedMilliseconds, out string message);

@@ -37,13 +37,17 @@ namespace SelmeLia.Tests
                 worker.Images[ticket] = Path.Combine(folder, "01_" + ticket + ".jpg");
                 Helpers.SaveJpeg(worker.Images[ticket], null, CheckTests.Code39(ticket));
             }
+            worker.Images["unreadable"] = Path.Combine(folder, "01_unreadable.jpg");
+            Helpers.SaveJpeg(worker.Images["unreadable"], "no code");
 
             List<Json> records = Helpers.Run(worker, 0, out RunWorkerCompletedEventArgs done).OfType<Json>().ToList();
 
-            Assert.Equal(2, done.Result);
-            Assert.Equal("T00000001，T00000001，已寄存", records[0].message2);
-            Assert.Equal("T00000002", records[1].message2);
-            Assert.True(records.All(r => r.success && !r.tickoff && r.roi.w == 600));
+            Assert.Equal(3, done.Result);
+            Assert.Equal("T00000001，T00000001，已寄存", records[0].message1);
+            Assert.Equal("T00000002", records[1].message1);
+            Assert.True(records.Take(2).All(r => r.success && !r.tickoff && r.roi.w == 600));
+            Assert.True(records[2].tickoff && records[2].failed);
+            Assert.Equal("掃描異常，已移入隔離資料夾", records[2].message2);
         }
 
         [Fact]
