@@ -169,7 +169,7 @@ namespace SelmeLia
                             }
                         }
                     }
-                    else
+                    else if (!processed.lost1)
                     {
                         processed.success  = false;
                         processed.failed   = true;

@@ -74,8 +74,9 @@ namespace SelmeLia.Tests
             Assert.Equal("ABC-1234", records[0].message1);
             Assert.True(records[1].tickoff && records[1].failed && records[1].content);
             Assert.Equal("車牌定位無結果", records[1].message2);
-            Assert.True(records[2].tickoff && !records[2].content);
+            Assert.True(records[2].tickoff && !records[2].content && records[2].lost1);
             Assert.Equal("找無檔案", records[2].filename);
+            Assert.Equal("影像遺失", records[2].message2);
             Assert.True(records[3].lost2 && records[3].tickoff);
             Assert.Equal("缺少比對資料", records[3].message2);
             Assert.EndsWith("01_B4.jpg", records[3].filename);
