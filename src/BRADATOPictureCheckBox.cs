@@ -206,10 +206,13 @@ namespace SelmeLia
                         // The ROI is in source-image pixels, for example x=100, y=200, w=160, h=50
                         // cuts a 160x50 plate patch for the close-up box.
                         Rectangle roi = new Rectangle(Data[listBox1.SelectedIndex].roi.x, Data[listBox1.SelectedIndex].roi.y, Data[listBox1.SelectedIndex].roi.w, Data[listBox1.SelectedIndex].roi.h);
+                        // A ROI reaching past the image is cut to the image; one wholly outside it leaves the close-up empty.
+                        roi.Intersect(new Rectangle(Point.Empty, bmp.Size));
+                        bradatoPictureBox2.Image = null;
                         
                         // 大內大意外讀取處理
                         bool readOk = false;
-                        while (!readOk)
+                        while (!readOk && !roi.IsEmpty)
                         {
                             try
                             {

@@ -40,7 +40,8 @@ namespace SelmeLia.Tests
             Helpers.SaveJpeg(image, "ABC-1234");
             BRADATOPictureCheckBox panel = new BRADATOPictureCheckBox { UsingID = "op1" };
 
-            panel.Add(new Json { index = "0", filename = image, message1 = "ABC-1234", success = true, content = true, roi = new JsonPlateROI { x = 20, y = 20, w = 200, h = 60 } });
+            panel.Add(new Json { index = "0", filename = image, message1 = "ABC-1234", success = true, content = true, roi = new JsonPlateROI { x = 700, y = 250, w = 200, h = 60 } });
+            Assert.Equal(new Size(100, 50), panel.Image2.Size);
             panel.Add(new Json { index = "1", filename = image, message1 = "XYZ-9876", message2 = "車牌定位無結果", failed = true, tickoff = true, content = true });
             panel.Add(new Json { index = "2", filename = "找無檔案", message2 = "影像遺失", lost1 = true, failed = true, tickoff = true });
             panel.Add(new Json { index = "3", filename = image, message1 = "DEF-1111", message2 = "車牌定位無結果", failed = true, tickoff = true, content = true });
