@@ -13,6 +13,7 @@ namespace SelmeLia
             MySqlCommand cmd = new MySqlCommand(selectPasswordQuery, SQLConnection);
             cmd.Parameters.AddWithValue("@username", ID_in);
             string ID_correspondingPSD = (string)cmd.ExecuteScalar();
+            SQLConnection.Close();
 
             if (password_in == ID_correspondingPSD)
             {

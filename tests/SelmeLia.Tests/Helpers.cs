@@ -78,14 +78,14 @@ namespace SelmeLia.Tests
             return path;
         }
 
-        public static void MariaDb(string database, string sql, params object[] values)
+        public static object MariaDb(string database, string sql, params object[] values)
         {
             using (MySqlConnection connection = new MySqlConnection("server=" + System.Configuration.ConfigurationManager.AppSettings["MySqlServer"] + ";user=root;port=3306;password=YOUR_DB_PASSWORD;database=" + database))
             using (MySqlCommand command = new MySqlCommand(sql, connection))
             {
                 for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
                 connection.Open();
-                command.ExecuteNonQuery();
+                return command.ExecuteScalar();
             }
         }
     }

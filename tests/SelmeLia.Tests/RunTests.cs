@@ -16,6 +16,10 @@ namespace SelmeLia.Tests
             Helpers.MariaDb("eye", "REPLACE INTO account (username, password) VALUES (@p0, @p1)", "tester", "pw");
 
             Assert.True(Authentication.Authentication_1("tester", "pw"));
+            string connections = "SELECT COUNT(*) FROM information_schema.PROCESSLIST WHERE DB = 'eye'";
+            object before = Helpers.MariaDb("eye", connections);
+            for (int i = 0; i < 3; i++) Authentication.Authentication_1("tester", "pw");
+            Assert.Equal(before, Helpers.MariaDb("eye", connections));
 
             // 帳號或密碼錯誤 shows a message box: a timer closes it
             Timer close = new Timer { Interval = 300 };
