@@ -87,7 +87,7 @@ namespace SelmeLia
                     Stopwatch sp = Stopwatch.StartNew();
                     string message = "";
                     ReportProgress(0, "檔案讀取中...");
-                    using (var file = new FileStream(path, FileMode.Open))
+                    using (var file = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         IWorkbook wb = null;
                         if (ex == ".xls") wb = new HSSFWorkbook(file);

@@ -16,7 +16,10 @@ namespace SelmeLia.Tests
             {
                 string path = Helpers.SaveSheet(Path.Combine(folder, "bill" + extension), new[] { "B001", "ABC-1234" }, new[] { "B002" });
 
-                Helpers.Run(new BRADATOBackgroundWorker1(), path, out RunWorkerCompletedEventArgs done);
+                RunWorkerCompletedEventArgs done;
+                // the sheet is still open for writing in a spreadsheet program
+                using (File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.Read))
+                    Helpers.Run(new BRADATOBackgroundWorker1(), path, out done);
 
                 var sheets = (Dictionary<string, List<Dictionary<string, string>>>)done.Result;
                 Assert.Equal(new[] { "一月", "二月" }, sheets.Keys);
