@@ -103,7 +103,7 @@ namespace SelmeLia
                     processed.success  = !processed.tickoff;
                     if (File.Exists(filename))
                     {
-                        using (FileStream fs = new FileStream(filename, FileMode.Open))
+                        using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                         {
                             processed.content = fs.Length > 0 ? true : false;
                             fs.Close();
@@ -261,7 +261,7 @@ namespace SelmeLia
                                 }
                             };
 
-                            FileStream fs = new FileStream(img, FileMode.Open);
+                            FileStream fs = new FileStream(img, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                             MemoryStream ms = new MemoryStream();
                             fs.CopyTo(ms);
                             fs.Close();

@@ -194,7 +194,7 @@ namespace SelmeLia
                     // The file is copied into memory so the Bitmap is built on the MemoryStream,
                     // not the file. GDI+ holds its source stream open for the bitmap's lifetime,
                     // so the file itself is not kept open by the displayed image.
-                    using (FileStream file = new FileStream(Data[listBox1.SelectedIndex].filename, FileMode.Open))
+                    using (FileStream file = new FileStream(Data[listBox1.SelectedIndex].filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         file.CopyTo(ms);
                         file.Close();
