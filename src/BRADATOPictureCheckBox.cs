@@ -426,12 +426,15 @@ namespace SelmeLia
         }
 
         /// <summary>
-        /// This keeps the current record's note in sync with every keystroke. It relies on
-        /// SelectedIndex being a valid position in Data.
+        /// This keeps the current record's note in sync with every keystroke. With no record
+        /// selected, for example after Clear, there is no note to keep.
         /// </summary>
         private void TextBox1_TextChanged(object sender, EventArgs e)
         {
-            Data[SelectedIndex].message1 = textBox1.Text;
+            if (SelectedIndex > -1)
+            {
+                Data[SelectedIndex].message1 = textBox1.Text;
+            }
         }
 
         protected override void Dispose(bool disposing)

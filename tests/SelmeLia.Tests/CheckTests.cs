@@ -71,6 +71,10 @@ namespace SelmeLia.Tests
             {
                 Assert.Equal(1, new HSSFWorkbook(excel).GetSheet("Sheet1").GetRow(12).GetCell(19).NumericCellValue);
             }
+
+            panel.Clear();
+            panel.Controls.Find("textBox1", true)[0].Text = "typed with no record";
+            Assert.Empty(panel.Item1);
         }
     }
 }
