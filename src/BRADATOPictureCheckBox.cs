@@ -297,7 +297,7 @@ namespace SelmeLia
             // Only a flagged, decodable, failed record shows "正確". Confirming it clears tickoff
             // and stamps the operator ID into the note, for example "abc[op1]". The Success,
             // Noplate, Noimg and Nodata counters are not adjusted.
-            if (button1.Text == "正確")
+            if (button1.Text == "正確" && listBox1.SelectedIndex > -1)
             {
                 Data[listBox1.SelectedIndex].tickoff = false;
                 Data[listBox1.SelectedIndex].message1 = Data[listBox1.SelectedIndex].message1 + "[" + UsingID + "]";

@@ -74,6 +74,7 @@ namespace SelmeLia.Tests
 
             panel.Clear();
             panel.Controls.Find("textBox1", true)[0].Text = "typed with no record";
+            confirm.PerformClick();
             Assert.Empty(panel.Item1);
         }
     }
