@@ -102,7 +102,9 @@ namespace SelmeLia
                             {
                                 Dictionary<string, string> rowContent = new Dictionary<string, string>();
                                 IRow row = sheet.GetRow(j);
-                                IRow headRow = HasHead ? sheet.GetRow(sheet.FirstRowNum) : row;
+                                IRow headRow = HasHead ? sheet.GetRow(sheet.FirstRowNum) : row ?? sheet.GetRow(sheet.FirstRowNum);
+                                if (headRow == null) // 無表頭的空白工作表
+                                    continue;
 
                                 for (int k = headRow.FirstCellNum; k <= headRow.LastCellNum; k++)
                                 {

@@ -69,6 +69,7 @@ namespace SelmeLia.Tests
             string[] head = { "帳單編號", "車牌號碼" };
             for (int r = 0; r <= rows.Length; r++)
             {
+                if (r > 0 && rows[r - 1] == null) continue;
                 IRow row = sheet.CreateRow(r);
                 string[] cells = r == 0 ? head : rows[r - 1];
                 for (int c = 0; c < cells.Length; c++) row.CreateCell(c).SetCellValue(cells[c]);

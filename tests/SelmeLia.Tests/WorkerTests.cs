@@ -28,6 +28,10 @@ namespace SelmeLia.Tests
                 Assert.Equal("", sheets["一月"][1]["車牌號碼"]);
             }
 
+            string gap = Helpers.SaveSheet(Path.Combine(folder, "gap.xlsx"), new[] { "B001" }, null, new[] { "B003" });
+            Helpers.Run(new BRADATOBackgroundWorker1 { HasHead = false }, gap, out RunWorkerCompletedEventArgs noHead);
+            Assert.Equal(new[] { "帳單編號", "B001", "", "B003" }, ((Dictionary<string, List<Dictionary<string, string>>>)noHead.Result)["一月"].Select(r => r["C0"]));
+
             List<object> unsupported = Helpers.Run(new BRADATOBackgroundWorker1(), Path.Combine(folder, "bill.csv"), out RunWorkerCompletedEventArgs csv);
             List<object> missing = Helpers.Run(new BRADATOBackgroundWorker1(), Path.Combine(folder, "none.xlsx"), out RunWorkerCompletedEventArgs none);
             Assert.Equal(new object[] { "不支援此檔案格式。" }, unsupported);
