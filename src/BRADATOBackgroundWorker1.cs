@@ -106,7 +106,7 @@ namespace SelmeLia
                                 if (headRow == null) // 無表頭的空白工作表
                                     continue;
 
-                                for (int k = headRow.FirstCellNum; k <= headRow.LastCellNum; k++)
+                                for (int k = headRow.FirstCellNum; k < headRow.LastCellNum; k++)
                                 {
                                     ICell headCel = headRow.GetCell(k);
                                     ICell cell = row != null ? row.GetCell(k) : null;
