@@ -322,13 +322,13 @@ namespace SelmeLia
             workbook.CreateSheet("Sheet1");
 
             HSSFSheet sheet = (HSSFSheet)workbook.GetSheet("Sheet1");
-            for (int i = 1; i < 13; i++)
+            for (int i = 0; i < data.Count; i++)
             {
                 sheet.CreateRow(i);
 
-                for (int j = 0; j < 20; j++)
+                for (int j = 0; j < data[i].Count; j++)
                 {
-                    sheet.GetRow(i).CreateCell(j).SetCellValue(data[i]["帳單編號"]);
+                    sheet.GetRow(i).CreateCell(j).SetCellValue(data[i].Values.ElementAt(j));
                 }
             }
 

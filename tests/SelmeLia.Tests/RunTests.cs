@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using NPOI.HSSF.UserModel;
 using Xunit;
 
 namespace SelmeLia.Tests
@@ -86,6 +87,12 @@ namespace SelmeLia.Tests
             Assert.EndsWith("01_B4.jpg", records[3].filename);
             Assert.Equal(new[] { "B4" }, worker.Images.Keys);
             Assert.Contains("0. ABC-1234 fuzzy ABC1234 = ", File.ReadAllText("output.txt"));
+
+            worker.SaveExcel();
+            using (FileStream excel = File.OpenRead(@"C:\Users\admin\e-eye\eee.xls"))
+            {
+                Assert.Equal(new[] { "B3", "DEF-1111" }, new HSSFWorkbook(excel).GetSheet("Sheet1").GetRow(2).Cells.Select(c => c.StringCellValue));
+            }
         }
 
         [Fact]
