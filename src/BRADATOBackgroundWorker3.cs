@@ -228,8 +228,8 @@ namespace SelmeLia
                 {
                     DataSource = System.Configuration.ConfigurationManager.AppSettings["SqlServer"],
                     InitialCatalog = "dalnerex",
-                    UserID = "sa",
-                    Password = "<db-password>"
+                    UserID = System.Configuration.ConfigurationManager.AppSettings["SqlServerUser"],
+                    Password = System.Configuration.ConfigurationManager.AppSettings["SqlServerPassword"]
                 };
                 D1 d1                  = D1.Load();
                 D1.Code39 code39       = new D1.Code39();
