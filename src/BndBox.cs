@@ -47,21 +47,22 @@ namespace SelmeLia
         private void panel1_Paint(object sender, PaintEventArgs e)
         {
             Panel p = (Panel)sender; 
-            e.Graphics.DrawRectangle(new Pen(colors[Color_ind], 2),
-                dotSize / 2,
-                dotSize / 2,
-                p.Width - dotSize,
-                p.Height - dotSize);
+            using (Pen pen = new Pen(colors[Color_ind], 2))
+                e.Graphics.DrawRectangle(pen,
+                    dotSize / 2,
+                    dotSize / 2,
+                    p.Width - dotSize,
+                    p.Height - dotSize);
 
             Rectangle rect1 = new Rectangle(0, 0, dotSize, dotSize);
             Rectangle rect2 = new Rectangle(0, p.Height - dotSize, dotSize, dotSize);
             Rectangle rect3 = new Rectangle(p.Width - dotSize, 0, dotSize, dotSize);
             Rectangle rect4 = new Rectangle(p.Width - dotSize, p.Height - dotSize, dotSize, dotSize);
 
-            e.Graphics.FillRectangle(new SolidBrush(Color.GreenYellow), rect1);
-            e.Graphics.FillRectangle(new SolidBrush(Color.GreenYellow), rect2);
-            e.Graphics.FillRectangle(new SolidBrush(Color.GreenYellow), rect3);
-            e.Graphics.FillRectangle(new SolidBrush(Color.GreenYellow), rect4);
+            e.Graphics.FillRectangle(Brushes.GreenYellow, rect1);
+            e.Graphics.FillRectangle(Brushes.GreenYellow, rect2);
+            e.Graphics.FillRectangle(Brushes.GreenYellow, rect3);
+            e.Graphics.FillRectangle(Brushes.GreenYellow, rect4);
         }
 
         Point MouseDownLocation;
