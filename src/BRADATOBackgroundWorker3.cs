@@ -270,7 +270,8 @@ namespace SelmeLia
                             processed.content = ms.Length > 0;
                             try
                             {
-                                processed.message1 = code39.ProcessMethod1(d1.ROI, new Bitmap(ms));
+                                using (Bitmap bmp = new Bitmap(ms))
+                                    processed.message1 = code39.ProcessMethod1(d1.ROI, bmp);
                                 processed.message1 = processed.message1.Replace("$", "");
                                 processed.message1 = processed.message1.Replace("?", "");
 
