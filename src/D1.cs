@@ -18,12 +18,13 @@ namespace SelmeLia
         {
             if (File.Exists(JsonPath + Path.DirectorySeparatorChar + "D1.json"))
             {
-                StreamReader file = new StreamReader(JsonPath + Path.DirectorySeparatorChar + "D1.json");
+                using (StreamReader file = new StreamReader(JsonPath + Path.DirectorySeparatorChar + "D1.json"))
+                {
+                    D1 d1 = JsonConvert.DeserializeObject<D1>(file.ReadToEnd()); //解析Json檔
+                    file.Close();
 
-                D1 d1 = JsonConvert.DeserializeObject<D1>(file.ReadToEnd()); //解析Json檔
-                file.Close();
-
-                return d1;
+                    return d1;
+                }
             }
             else
             {
