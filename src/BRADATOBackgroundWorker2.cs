@@ -75,7 +75,7 @@ namespace SelmeLia
             List<string> extension = new List<string>(AllowExtension);
             List<string> files = new List<string>();
 
-            var rawFiles = Directory.GetFiles(path).Where(f => extension.Contains(Path.GetExtension(f)));
+            var rawFiles = Directory.GetFiles(path).Where(f => extension.Contains(Path.GetExtension(f).ToLower()));
 
             foreach (var dir in Directory.GetDirectories(path))
             {
