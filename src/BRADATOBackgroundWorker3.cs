@@ -77,149 +77,150 @@ namespace SelmeLia
                 HyperLPR hyperlpr = new HyperLPR();
                 double elapsed = 0;
                 int startIndex = Convert.ToInt32(e.Argument);
-                StreamWriter swl = new StreamWriter("output.txt");
-
-                for (int i = startIndex; i < data.Count && !CancellationPending; i++)
+                using (StreamWriter swl = new StreamWriter("output.txt"))
                 {
-                    Stopwatch sw = Stopwatch.StartNew();
-                    string key = data[i]["帳單編號"];
-                    string filename = Images.ContainsKey(key) ? Images[key] : (Processed.ContainsKey(key) ? Processed[key] : "找無檔案");
-                    string plateNo = data[i]["車牌號碼"].Replace("-", "");
-                    Json processed = File.Exists(filename) ? hyperlpr.Process(filename) : new Json() 
-                    { 
-                        message2 = "影像遺失",
-                        lost1    = true,
-                    };
+                    for (int i = startIndex; i < data.Count && !CancellationPending; i++)
+                    {
+                        Stopwatch sw = Stopwatch.StartNew();
+                        string key = data[i]["帳單編號"];
+                        string filename = Images.ContainsKey(key) ? Images[key] : (Processed.ContainsKey(key) ? Processed[key] : "找無檔案");
+                        string plateNo = data[i]["車牌號碼"].Replace("-", "");
+                        Json processed = File.Exists(filename) ? hyperlpr.Process(filename) : new Json() 
+                        { 
+                            message2 = "影像遺失",
+                            lost1    = true,
+                        };
 
-                    #region 記錄處理
-                    if (Images.ContainsKey(key) && !Processed.ContainsKey(key))
-                    {
-                        Processed.Add(key, Images[key]);
-                        Images.Remove(key);
-                    }
-                    processed.index    = Convert.ToString(i).PadLeft(Convert.ToInt32(Math.Log10(data.Count) + 1), '0');
-                    processed.filename = filename;
-                    processed.failed   = processed.tickoff = true;
-                    processed.success  = !processed.tickoff;
-                    if (File.Exists(filename))
-                    {
-                        using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                        #region 記錄處理
+                        if (Images.ContainsKey(key) && !Processed.ContainsKey(key))
                         {
-                            processed.content = fs.Length > 0 ? true : false;
-                            fs.Close();
+                            Processed.Add(key, Images[key]);
+                            Images.Remove(key);
                         }
-                    }
-
-                    if (processed.result != null && processed.result.Count > 0)
-                    {
-                        processed.lost1 = processed.lost2 = false;
-
-                        for (int pi = 0; pi < processed.result.Count && !processed.success; pi++)
+                        processed.index    = Convert.ToString(i).PadLeft(Convert.ToInt32(Math.Log10(data.Count) + 1), '0');
+                        processed.filename = filename;
+                        processed.failed   = processed.tickoff = true;
+                        processed.success  = !processed.tickoff;
+                        if (File.Exists(filename))
                         {
-                            if (processed.result[pi].plate != null && processed.result[pi].plate.Count > 0)
+                            using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                             {
-                                processed.roi = processed.result[pi].roi;
+                                processed.content = fs.Length > 0 ? true : false;
+                                fs.Close();
+                            }
+                        }
 
-                                for (int ppi = 0; ppi < processed.result[pi].plate.Count; ppi++)
+                        if (processed.result != null && processed.result.Count > 0)
+                        {
+                            processed.lost1 = processed.lost2 = false;
+
+                            for (int pi = 0; pi < processed.result.Count && !processed.success; pi++)
+                            {
+                                if (processed.result[pi].plate != null && processed.result[pi].plate.Count > 0)
                                 {
-                                    string ppiString = processed.result[pi].plate[ppi];
+                                    processed.roi = processed.result[pi].roi;
 
-                                    if (ppiString.Length > 0)
+                                    for (int ppi = 0; ppi < processed.result[pi].plate.Count; ppi++)
                                     {
-                                        double fuzzy = ppiString.FuzzyMatch(data[i]["車牌號碼"]);
-                                        swl.WriteLine(String.Format("{0}. {1} fuzzy {2} = {3}", new object[] { i, data[i]["車牌號碼"], ppiString, fuzzy }));
-                                        swl.Flush();
+                                        string ppiString = processed.result[pi].plate[ppi];
 
-                                        if (ppiString == plateNo || plateNo.Contains(ppiString))
+                                        if (ppiString.Length > 0)
                                         {
-                                            processed.message1 = data[i]["車牌號碼"];
-                                            processed.success  = true;
-                                            processed.failed   = false;
-                                            processed.tickoff  = false;
-                                            break;
-                                        }
-                                        else if (fuzzy > 0.1)
-                                        {
-                                            processed.message1 = data[i]["車牌號碼"];
-                                            processed.success  = true;
-                                            processed.failed   = true;
-                                            processed.tickoff  = false;
-                                            break;
+                                            double fuzzy = ppiString.FuzzyMatch(data[i]["車牌號碼"]);
+                                            swl.WriteLine(String.Format("{0}. {1} fuzzy {2} = {3}", new object[] { i, data[i]["車牌號碼"], ppiString, fuzzy }));
+                                            swl.Flush();
+
+                                            if (ppiString == plateNo || plateNo.Contains(ppiString))
+                                            {
+                                                processed.message1 = data[i]["車牌號碼"];
+                                                processed.success  = true;
+                                                processed.failed   = false;
+                                                processed.tickoff  = false;
+                                                break;
+                                            }
+                                            else if (fuzzy > 0.1)
+                                            {
+                                                processed.message1 = data[i]["車牌號碼"];
+                                                processed.success  = true;
+                                                processed.failed   = true;
+                                                processed.tickoff  = false;
+                                                break;
+                                            }
+                                            else
+                                            {
+                                                processed.success  = false;
+                                                processed.failed   = true;
+                                                processed.tickoff  = true;
+
+                                                processed.lost1    = processed.lost2 = false;
+                                                processed.message1 = data[i]["車牌號碼"];
+                                                processed.message2 = "車牌定位無結果";
+                                            }
                                         }
                                         else
                                         {
-                                            processed.success  = false;
-                                            processed.failed   = true;
-                                            processed.tickoff  = true;
-
-                                            processed.lost1    = processed.lost2 = false;
-                                            processed.message1 = data[i]["車牌號碼"];
-                                            processed.message2 = "車牌定位無結果";
+                                            processed.message2 = "車牌辨識無結果";
                                         }
                                     }
-                                    else
-                                    {
-                                        processed.message2 = "車牌辨識無結果";
-                                    }
+                                }
+                                else
+                                {
+                                    processed.message2 = "車牌辨識無結果";
                                 }
                             }
-                            else
+                        }
+                        else if (!processed.lost1)
+                        {
+                            processed.success  = false;
+                            processed.failed   = true;
+                            processed.tickoff  = true;
+
+                            processed.lost1    = processed.lost2 = false;
+                            processed.message1 = data[i]["車牌號碼"];
+                            processed.message2 = "車牌定位無結果";
+                        }
+                        #endregion
+
+                        int progress = Convert.ToInt32(Math.Round(Convert.ToDouble(i) * 10000 / data.Count) / 100);
+
+                        elapsed += Elapsed(sw.ElapsedMilliseconds, out string message);
+                        Elapsed(Convert.ToInt64(elapsed), out string message2);
+
+                        ReportProgress(progress, processed);
+                        ReportProgress(progress, $"車牌辨識，{message}，目前累積耗時{message2}");
+                        sw.Restart();
+
+                        e.Result = (i + 1);
+
+                        Thread.Sleep(100);
+                    }
+
+                    #region 比對個案遺失檔案
+                    foreach (string key in Images.Keys)
+                    {
+                        if (!CancellationPending)
+                        {
+                            string filename = Images[key];
+                            Json processed = new Json()
                             {
-                                processed.message2 = "車牌辨識無結果";
-                            }
+                                filename  = filename,
+                                message2  = "缺少比對資料",
+                                lost2     = true,
+                                tickoff   = true,
+                                content   = true,
+                            };
+
+                            ReportProgress(100, processed);
+                            Thread.Sleep(500);
+                        }
+                        else
+                        {
+                            break;
                         }
                     }
-                    else if (!processed.lost1)
-                    {
-                        processed.success  = false;
-                        processed.failed   = true;
-                        processed.tickoff  = true;
-
-                        processed.lost1    = processed.lost2 = false;
-                        processed.message1 = data[i]["車牌號碼"];
-                        processed.message2 = "車牌定位無結果";
-                    }
                     #endregion
-
-                    int progress = Convert.ToInt32(Math.Round(Convert.ToDouble(i) * 10000 / data.Count) / 100);
-
-                    elapsed += Elapsed(sw.ElapsedMilliseconds, out string message);
-                    Elapsed(Convert.ToInt64(elapsed), out string message2);
-
-                    ReportProgress(progress, processed);
-                    ReportProgress(progress, $"車牌辨識，{message}，目前累積耗時{message2}");
-                    sw.Restart();
-
-                    e.Result = (i + 1);
-
-                    Thread.Sleep(100);
+                    swl.Close();
                 }
-
-                #region 比對個案遺失檔案
-                foreach (string key in Images.Keys)
-                {
-                    if (!CancellationPending)
-                    {
-                        string filename = Images[key];
-                        Json processed = new Json()
-                        {
-                            filename  = filename,
-                            message2  = "缺少比對資料",
-                            lost2     = true,
-                            tickoff   = true,
-                            content   = true,
-                        };
-
-                        ReportProgress(100, processed);
-                        Thread.Sleep(500);
-                    }
-                    else
-                    {
-                        break;
-                    }
-                }
-                #endregion
-                swl.Close();
             }
             else
             {
