@@ -238,78 +238,76 @@ namespace SelmeLia
                 int startIndex         = Convert.ToInt32(e.Argument);
                 double elapsed         = 0;
 
+                using (SqlConnection connection = new SqlConnection(connStrBuilder.ConnectionString))
                 {
-                    using (SqlConnection connection = new SqlConnection(connStrBuilder.ConnectionString))
+                    connection.Open();
+                    for (int i = startIndex; i < imgs.Length && !CancellationPending; i++)
                     {
-                        connection.Open();
-                        for (int i = startIndex; i < imgs.Length && !CancellationPending; i++)
+                        Stopwatch sw = Stopwatch.StartNew();
+                        string img = Images[imgs[i]];
+                        Json processed = new Json()
                         {
-                            Stopwatch sw = Stopwatch.StartNew();
-                            string img = Images[imgs[i]];
-                            Json processed = new Json()
+                            index   = Convert.ToString(i).PadLeft(Convert.ToInt32(Math.Log10(Images.Count) + 1), '0'),
+                            filename = img,
+                            success = true,
+                            failed  = false,
+                            tickoff = false,
+                            roi     = new JsonPlateROI()
                             {
-                                index   = Convert.ToString(i).PadLeft(Convert.ToInt32(Math.Log10(Images.Count) + 1), '0'),
-                                filename = img,
-                                success = true,
-                                failed  = false,
-                                tickoff = false,
-                                roi     = new JsonPlateROI()
-                                {
-                                    x   = d1.ROI.X,
-                                    y   = d1.ROI.Y,
-                                    w   = d1.ROI.Width,
-                                    h   = d1.ROI.Height,
-                                }
-                            };
-
-                            FileStream fs = new FileStream(img, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                            MemoryStream ms = new MemoryStream();
-                            fs.CopyTo(ms);
-                            fs.Close();
-                            ms.Flush();
-
-                            processed.content = ms.Length > 0;
-                            try
-                            {
-                                using (Bitmap bmp = new Bitmap(ms))
-                                    processed.message1 = code39.ProcessMethod1(d1.ROI, bmp);
-                                processed.message1 = processed.message1.Replace("$", "");
-                                processed.message1 = processed.message1.Replace("?", "");
-
-                                processed.message2 = processed.message1.Length != 9 ? "掃描異常，已移入隔離資料夾" : processed.message1;
-                                processed.success  = processed.message1.Length == 9;
-                                processed.failed   = processed.tickoff = (processed.message1.Length != 9);
+                                x   = d1.ROI.X,
+                                y   = d1.ROI.Y,
+                                w   = d1.ROI.Width,
+                                h   = d1.ROI.Height,
                             }
-                            catch (Exception ex)
-                            {
-                                processed.message2 = ex.Message;
-                                processed.success = false;
-                                processed.failed = true;
-                                processed.tickoff = true;
-                                processed.content = false;
-                            }
-                            ms.Close();
+                        };
 
-                            SqlDataAdapter adapter = new SqlDataAdapter("SELECT * FROM ETC二次寄存主檔 WHERE tkt_no=@tkt_no", connection);
-                            adapter.SelectCommand.Parameters.AddWithValue("@tkt_no", processed.message1 ?? "");
-                            DataTable table = new DataTable();
-                            int progress = Convert.ToInt32(Math.Round(Convert.ToDouble(i) * 10000 / Images.Count) / 100);
+                        FileStream fs = new FileStream(img, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                        MemoryStream ms = new MemoryStream();
+                        fs.CopyTo(ms);
+                        fs.Close();
+                        ms.Flush();
 
-                            adapter.Fill(table);
-                            if (table.Rows.Count > 0 && !table.Rows[0].HasErrors)
-                            {
-                                processed.message1 = processed.message1 + "，" + table.Rows[0][0]?.ToString() + "，" + table.Rows[0][11]?.ToString();
-                            }
+                        processed.content = ms.Length > 0;
+                        try
+                        {
+                            using (Bitmap bmp = new Bitmap(ms))
+                                processed.message1 = code39.ProcessMethod1(d1.ROI, bmp);
+                            processed.message1 = processed.message1.Replace("$", "");
+                            processed.message1 = processed.message1.Replace("?", "");
 
-                            elapsed += Elapsed(sw.ElapsedMilliseconds, out string message);
-                            Elapsed(Convert.ToInt64(elapsed), out string message2);
-
-                            ReportProgress(progress, processed);
-                            ReportProgress(progress, $"條碼掃描，{message}，目前累積耗時{message2}");
-                            sw.Restart();
-
-                            e.Result = (i + 1);
+                            processed.message2 = processed.message1.Length != 9 ? "掃描異常，已移入隔離資料夾" : processed.message1;
+                            processed.success  = processed.message1.Length == 9;
+                            processed.failed   = processed.tickoff = (processed.message1.Length != 9);
                         }
+                        catch (Exception ex)
+                        {
+                            processed.message2 = ex.Message;
+                            processed.success = false;
+                            processed.failed = true;
+                            processed.tickoff = true;
+                            processed.content = false;
+                        }
+                        ms.Close();
+
+                        SqlDataAdapter adapter = new SqlDataAdapter("SELECT * FROM ETC二次寄存主檔 WHERE tkt_no=@tkt_no", connection);
+                        adapter.SelectCommand.Parameters.AddWithValue("@tkt_no", processed.message1 ?? "");
+                        DataTable table = new DataTable();
+                        int progress = Convert.ToInt32(Math.Round(Convert.ToDouble(i) * 10000 / Images.Count) / 100);
+
+                        adapter.Fill(table);
+                        if (table.Rows.Count > 0 && !table.Rows[0].HasErrors)
+                        {
+                            processed.message1 = processed.message1 + "，" + table.Rows[0][0]?.ToString() + "，" + table.Rows[0][11]?.ToString();
+                        }
+
+                        elapsed += Elapsed(sw.ElapsedMilliseconds, out string message);
+                        Elapsed(Convert.ToInt64(elapsed), out string message2);
+
+                        ReportProgress(progress, processed);
+                        ReportProgress(progress, $"條碼掃描，{message}，目前累積耗時{message2}");
+                        sw.Restart();
+
+                        e.Result = (i + 1);
                     }
                 }
                 #endregion
