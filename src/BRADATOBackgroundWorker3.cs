@@ -127,7 +127,7 @@ namespace SelmeLia
                                         if (ppiString.Length > 0)
                                         {
                                             double fuzzy = ppiString.FuzzyMatch(data[i]["車牌號碼"]);
-                                            swl.WriteLine(String.Format("{0}. {1} fuzzy {2} = {3}", new object[] { i, data[i]["車牌號碼"], ppiString, fuzzy }));
+                                            swl.WriteLine(String.Format("{0}. {1} fuzzy {2} = {3}", i, data[i]["車牌號碼"], ppiString, fuzzy));
                                             swl.Flush();
 
                                             if (ppiString == plateNo || plateNo.Contains(ppiString))
