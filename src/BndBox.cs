@@ -44,7 +44,7 @@ namespace SelmeLia
                 Color_ind = color;
         }
 
-        private void panel1_Paint(object sender, PaintEventArgs e)
+        private void BndBox_Paint(object sender, PaintEventArgs e)
         {
             Panel p = (Panel)sender; 
             using (Pen pen = new Pen(colors[Color_ind], 2))
@@ -67,7 +67,7 @@ namespace SelmeLia
 
         Point MouseDownLocation;
 
-        private void panel1_MouseDown(object sender, MouseEventArgs e)
+        private void BndBox_MouseDown(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
             {
@@ -75,7 +75,7 @@ namespace SelmeLia
             }
         }
 
-        private void panel1_MouseMove(object sender, MouseEventArgs e)
+        private void BndBox_MouseMove(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
             {
@@ -192,10 +192,10 @@ namespace SelmeLia
             // BndBox
             // 
             this.BackColor = System.Drawing.Color.Transparent;
-            this.Paint += new System.Windows.Forms.PaintEventHandler(this.panel1_Paint);
+            this.Paint += new System.Windows.Forms.PaintEventHandler(this.BndBox_Paint);
             this.MouseClick += new System.Windows.Forms.MouseEventHandler(this.BndBox_MouseClick);
-            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.panel1_MouseDown);
-            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.panel1_MouseMove);
+            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.BndBox_MouseDown);
+            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.BndBox_MouseMove);
             this.ResumeLayout(false);
 
         }
